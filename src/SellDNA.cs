@@ -22,9 +22,7 @@ public class SellDNA : MonoBehaviour
 	/// </summary>
 	public void Sell()
 	{
-		// Only checks for at least one item, so a larger amountToSell can take the count below
-		// zero.
-		if (GameInfo.DNAs[DNAID] > 0)
+		if (GameInfo.DNAs[DNAID] >= amountToSell)
 		{
 			GameInfo.Instance.PlayOneShotBuySound();
 			GameInfo.DNAs[DNAID] -= amountToSell;
