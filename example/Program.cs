@@ -117,7 +117,7 @@ public static class Program
 		info.gameObject.AddComponent<AudioSource>();
 		info.buySound = Clip("buy");
 		Shop shop = Add<Shop>("Shop");
-		shop.levelsPanel = Make("LevelsPanel", shop.transform);
+		shop.levelsPanel = Make("LevelsPanel", shop.transform, active: false);
 		shop.shopPanel = Make("ShopPanel", shop.transform, active: false);
 		shop.monsterCreationPanel = Make("MonsterCreationPanel", shop.transform);
 		MainMenu menu = Add<MainMenu>("MainMenu");
@@ -129,8 +129,8 @@ public static class Program
 		converter.minishop = minishop;
 		converter.minimumEnergyForStart = 3;
 		MakeButton("PlayButton", shop.levelsPanel.transform, () => converter.PlayButton(1));
-		MakeButton("ShopButton", shop.levelsPanel.transform, shop.ShopButton);
-		MakeButton("LevelsButton", shop.shopPanel.transform, () => menu.ChangeState(MainMenu.State.Levels));
+		MakeButton("ShopButton", null, shop.ShopButton);
+		MakeButton("LevelsButton", null, () => menu.ChangeState(MainMenu.State.Levels));
 		MakeButton("ProfileButton", null, () => AchievementsUI.Instance.ShowProfileWindow());
 		Sell(shop.shopPanel.transform, 0, 10, 1);
 		Sell(shop.shopPanel.transform, 3, 100, 2);
