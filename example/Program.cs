@@ -64,9 +64,12 @@ public static class Program
 				break;
 		}
 		Host.Frame();
-		foreach (GameObject g in Host.objects.Where(g => word[0] == "show" && g.transform.parent == null && g.activeSelf).ToList())
+		if (word[0] == "show")
 		{
-			Show(g.transform, "");
+			foreach (GameObject g in Host.objects.Where(g => g.transform.parent == null && g.activeSelf).ToList())
+			{
+				Show(g.transform, "");
+			}
 		}
 	}
 

@@ -144,7 +144,10 @@ namespace UnityEngine
 			var found = GetComponent<T>();
 			foreach (var child in transform.children.Where(c => c.gameObject.activeSelf))
 			{
-				found = found != null ? found : child.GetComponentInChildren<T>();
+				if (found == null)
+				{
+					found = child.GetComponentInChildren<T>();
+				}
 			}
 			return found;
 		}
@@ -478,7 +481,7 @@ namespace UnityEngine
 			frame++;
 			time += Time.deltaTime;
 			realTime += frameTime;
-			var behaviours = objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(Live).ToList();
+			var behaviours = objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 			foreach (var behaviour in behaviours.Where(b => !b.started && Live(b)))
 			{
 				behaviour.started = true;
