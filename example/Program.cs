@@ -1,5 +1,6 @@
 // The start: does Unity's part. It builds the menu (scene 0) and the level (scene 1) from the game's
-// classes as the inspector would wire them, then runs one frame for each command line it reads.
+// classes as the inspector would wire them, then runs its first frame and one for each command line
+// it reads.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -35,6 +36,7 @@ public static class Program
 		Screen.width = 800;
 		Screen.height = 480;
 		Host.Load(0);
+		Host.Frame();
 	}
 
 	public static void Command(string line)

@@ -33,8 +33,9 @@ public class AchievementPanel : MonoBehaviour
 			{
 				rewardButton.gameObject.SetActive(true);
 				rewardButton.GetComponentInChildren<Text>().text = "+" + ach.RewardedGold;
-				// A listener is added on each Setup; the window rebuilds panels afterwards, so
-				// each panel gets it only once.
+				// A panel set up again, as the notification is, drops its earlier listener so one
+				// click claims once.
+				rewardButton.onClick.RemoveAllListeners();
 				rewardButton.onClick.AddListener(() =>
 				{
 					ach.rewardReceived = true;

@@ -34,10 +34,9 @@ public class ProfileWindow : MonoBehaviour
 			ap.transform.localScale = Vector3.one;
 			ap.Setup(AchievementsManager.achs[i]);
 			achievementPanels.Add(ap);
-			// Stats are only set inside the loop, so with no achievements they are never updated.
-			playerXPField.text = AchievementsManager.CurrentXP + " / " + AchievementsManager.XPToNextLevel;
-			playerLvlField.text = (AchievementsManager.CurrentLvl + 1).ToString();
-			playerGoldField.text = AchievementsManager.CurrentGold.ToString();
 		}
+		playerXPField.text = AchievementsManager.CurrentXP + " / " + AchievementsManager.XPToNextLevel;
+		playerLvlField.text = (AchievementsManager.CurrentLvl + 1).ToString();
+		playerGoldField.text = AchievementsManager.CurrentGold.ToString();
 	}
 }

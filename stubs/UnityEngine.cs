@@ -579,6 +579,7 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
+		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke() => listeners.ToList().ForEach(call => call());
 	}
 }

@@ -120,6 +120,7 @@ public class GameTests
 		AchievementsManager.AddProgress("3", 1);
 		Run("click ProfileButton");
 		Assert.Equal("+20", Panel("3").rewardButton.GetComponentInChildren<Text>().text);
+		Panel("1").Setup(Ach("1"));
 		foreach (string id in new[] { "1", "2", "3" })
 		{
 			Panel(id).rewardButton.onClick.Invoke();
