@@ -28,7 +28,7 @@ public class Timer : MonoBehaviour
 		// Does nothing once counter reaches count, so newTimer must be called again to restart a
 		// finished timer.
 		if (counter < count) {
-			StartCoroutine(MyMethod(count, timeMS));		
+			StartCoroutine(Tick(count, timeMS));		
 		}
 	}
 	public void stop()
@@ -37,14 +37,14 @@ public class Timer : MonoBehaviour
 		_pause = true;
 	}
 	
-	IEnumerator MyMethod(int count, int timeMS) {
+	IEnumerator Tick(int count, int timeMS) {
 		
 		counter++;
 		yield return new WaitForSeconds(timeMS / 1000f);
 		if (!_pause) {
 			timerHendler(this);
 			if (counter < count) {
-				StartCoroutine(MyMethod(count, timeMS));	
+				StartCoroutine(Tick(count, timeMS));	
 			}
 		}else{
 			// A paused tick is not counted, so a later start resumes with the same number of ticks
