@@ -73,7 +73,7 @@ public class Achievement
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("AchReward_" + id, 0) == 0 ? false : true;
+			return PlayerPrefs.GetInt("AchReward_" + id, 0) != 0;
 		}
 		set
 		{

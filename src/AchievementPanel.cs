@@ -56,7 +56,7 @@ public class AchievementPanel : MonoBehaviour
 		}
 		if (progressImage != null) {
 			// A MaxProgress of 0 makes this division give NaN or infinity.
-			progressImage.fillAmount = (float) ach.CurrentProgress / (float) ach.MaxProgress;
+			progressImage.fillAmount = (float) ach.CurrentProgress / ach.MaxProgress;
 		}
 	}
 }

@@ -51,7 +51,7 @@ public class ScrollingScript : MonoBehaviour {
 			// already include the scale.
 			for (int i = 0; i < backgroundPart.Count - 1; i++) {
 				Transform curBg = backgroundPart[i];
-				Vector3 position = curBg.transform.position;
+				Vector3 position = curBg.position;
 				Vector3 sprSize = curBg.GetComponent<Renderer>().bounds.max - curBg.GetComponent<Renderer>().bounds.min;
 				backgroundPart[i+1].position = new Vector3(position.x + sprSize.x, curBg.position.y, backgroundPart[0].position.z);
 			}
@@ -61,7 +61,7 @@ public class ScrollingScript : MonoBehaviour {
 	public void Update() {
 		// Speed follows the player's absolute horizontal velocity each frame, so any inspector
 		// value of speed is overwritten.
-		speed = new Vector2(Mathf.Abs(GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>().velocity.x * 1), 0);
+		speed = new Vector2(Mathf.Abs(GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>().velocity.x), 0);
 		Vector3 movement = new Vector3(speed.x * direction.x, speed.y * direction.y, 0);
 		movement *= Time.deltaTime;
 		transform.Translate(movement);
@@ -77,7 +77,7 @@ public class ScrollingScript : MonoBehaviour {
 			if (firstChild != null && !firstChild.GetComponent<Renderer>().IsVisibleFrom(GameObject.Find("BackCamera").GetComponent<Camera>())){
 				Transform lastChild = backgroundPart.LastOrDefault();
 				
-				Vector3 position = lastChild.transform.position;
+				Vector3 position = lastChild.position;
 				
 				Vector3 sprSize = lastChild.GetComponent<Renderer>().bounds.max - lastChild.GetComponent<Renderer>().bounds.min;
 				// Reads backgroundPart[1], so looping needs at least two renderer children.
