@@ -169,8 +169,8 @@ public class AchievementsManager
 		XmlParse xmlManager = new XmlParse(achXmlPath);
 	    achs = xmlManager.Load<List<Achievement>>();
 		
-		XmlParse xmlManager1 = new XmlParse(levelsXmlPath);
-	    levelsInfo = xmlManager1.Load<PlayerLevelsInfo>();
+		XmlParse levelsXmlManager = new XmlParse(levelsXmlPath);
+	    levelsInfo = levelsXmlManager.Load<PlayerLevelsInfo>();
 		for(int i=0; i<PlayerLevels.Length; i++){
 			// Threshold for level i is A*(i+Z)^Pow + B*i + C; with A=100, Pow=2, Z=B=C=0, level 3
 			// needs 900.
@@ -183,7 +183,7 @@ public class AchievementsManager
 		XmlParse xmlManager = new XmlParse(achXmlPath);
 		xmlManager.Save(achs);
 		
-		XmlParse xmlManager1 = new XmlParse(levelsXmlPath);
-		xmlManager1.Save(levelsInfo);
+		XmlParse levelsXmlManager = new XmlParse(levelsXmlPath);
+		levelsXmlManager.Save(levelsInfo);
 	}
 }
